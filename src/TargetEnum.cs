@@ -1,0 +1,11 @@
+/// <summary>
+/// Camera properties an input can drive.
+/// </summary>
+public enum TargetEnum
+{
+    Height,
+    Distance,
+    PanX,
+    PanY,
+    Pivot
+}
