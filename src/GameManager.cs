@@ -62,8 +62,10 @@ public class GameManager : MonoBehaviour
         if (Time.timeScale == 0 || !MenuManager.sound)
         {
             Time.timeScale = 1.0f;
-            AudioListener.volume = 1.0f;
-
+            if (!MenuManager.sound)
+            {
+                AudioListener.volume = 1.0f;
+            }
         }
     }
     void Start () 

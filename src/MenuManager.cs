@@ -63,7 +63,10 @@ public class MenuManager : MonoBehaviour
         if (Time.timeScale == 0 || !sound)
         {
             Time.timeScale = 1.0f;
-            AudioListener.volume = 1.0f;
+            if (!sound)
+            {
+                AudioListener.volume = 1.0f;
+            }
         }
         // Set by GameManager when leaving a level so the menu returns to the level list rather
         // than the home panel.

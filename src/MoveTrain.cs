@@ -71,7 +71,7 @@ public class MoveTrain : MonoBehaviour
         }
 
         // Starts one TimerShow per loop pass, so level n runs n countdowns at once; they show the
-        // same value and each calls onGameOver at zero.
+        // same value and only the first to pass zero calls onGameOver.
         for (var i = 1; i <= levelNumber; i++)
         {
             if (levelNumber == 1 || levelNumber == 2)
@@ -281,7 +281,7 @@ public class MoveTrain : MonoBehaviour
     }
     /// <summary>
     /// Counts down from time to 0 once per scaled second, turning red at 20 or less; game over
-    /// fires one second after 0 is shown.
+    /// fires one second after 0 is shown unless the level ended meanwhile.
     /// </summary>
     IEnumerator TimerShow(int time)
     {
@@ -298,7 +298,7 @@ public class MoveTrain : MonoBehaviour
                 timerText.color = Color.black;
             }
             yield return new WaitForSeconds(1f);
-            if (time == 0)
+            if (time == 0 && !timerStopped)
             {
                 onGameOver();
             }

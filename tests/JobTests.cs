@@ -229,7 +229,7 @@ public class JobTests
     [Fact]
     public void CountdownRunsDownEachSecondAndEndsTheGame()
     {
-        Level(1);
+        Level(2);
         var train = Program.train;
         Assert.Equal(("100", Color.black), (train.timerText.text, train.timerText.color));
         Play("wait 1");
@@ -239,10 +239,18 @@ public class JobTests
         Play("wait 20");
         Assert.Equal("0", train.timerText.text);
         Assert.False(train.crashSound.isPlaying);
-        Play("wait 1");
+        Assert.Single(Play("wait 1").Split("Handheld: vibrate").Skip(1));
         Assert.True(train.crashSound.isPlaying);
         Play("wait 5");
         Assert.True(train.gameOverPanel.activeSelf);
+    }
+
+    [Fact]
+    public void LevelCompletedWhileZeroShowsIsNotLostAfterwards()
+    {
+        Level(1);
+        Play("wait 100", "enter StationBarrier", "wait 6");
+        Assert.Equal((true, false), (Program.train.nextLevelPanel.activeSelf, Program.train.gameOverPanel.activeSelf));
     }
 
     [Fact]
@@ -303,6 +311,10 @@ public class JobTests
         said = Play("onResume");
         Assert.Equal((1f, volume), (Time.timeScale, AudioListener.volume));
         Assert.Contains("remove banner Native2", said);
+        Play("onPause", "onRestart");
+        Assert.Equal((1f, volume), (Time.timeScale, AudioListener.volume));
+        Play("onPause", "onMainMenu");
+        Assert.Equal((1f, volume), (Time.timeScale, AudioListener.volume));
     }
 
     [Fact]
