@@ -37,7 +37,7 @@ public class GameManager : MonoBehaviour
     public Text speedText;
 
     private int levelNumber;
-    private int temp = 1;
+    private int cameraNumber = 1;
     private bool isBrakePressed = true;
     private void Awake()
     {
@@ -137,37 +137,37 @@ public class GameManager : MonoBehaviour
 
     public void onCameraBtn()
 	{
-        // temp steps 1 to 5 through right, left, interior and bridge cameras; any other value
-        // falls through to the main camera and resets to 1.
-        if (temp == 1)
+        // cameraNumber steps 1 to 5 through right, left, interior and bridge cameras; any other
+        // value falls through to the main camera and resets to 1.
+        if (cameraNumber == 1)
         {
             rightCamera.SetActive(true);
             mainCamera.SetActive(false);
-            temp++;
+            cameraNumber++;
         }
-        else if(temp ==2)
+        else if(cameraNumber ==2)
         {
             leftCamera.SetActive(true);
             rightCamera.SetActive(false);
             mainCamera.SetActive(false);
-            temp++;
+            cameraNumber++;
         }
-        else if (temp == 3)
+        else if (cameraNumber == 3)
         {
             interiorCamera.SetActive(true);
             leftCamera.SetActive(false);
             rightCamera.SetActive(false);
             mainCamera.SetActive(false);
-            temp++;
+            cameraNumber++;
         }
-        else if (temp == 4)
+        else if (cameraNumber == 4)
         {
             bridgeCamera.SetActive(true);
             interiorCamera.SetActive(false);
             leftCamera.SetActive(false);
             rightCamera.SetActive(false);
             mainCamera.SetActive(false);
-            temp++;
+            cameraNumber++;
         }
         else
         {
@@ -177,7 +177,7 @@ public class GameManager : MonoBehaviour
             interiorCamera.SetActive(false);
             leftCamera.SetActive(false);
             rightCamera.SetActive(false);
-            temp = 1;
+            cameraNumber = 1;
         }
 	}
 
