@@ -57,12 +57,12 @@ public class GameManager : MonoBehaviour
         mainCameraZoom.fieldOfView = sliderZoom.value;
         chairLift.pathContainer = path[levelNumber - 1];
         boxLift.pathContainer = path2[levelNumber - 1];
-        // MenuManager.sound true means muted, so this restores full volume unless the player muted
-        // it, and undoes a timeScale of 0 left by a pause before the scene reload.
-        if (Time.timeScale == 0 || !MenuManager.sound)
+        // Restores full volume unless the player muted it, and undoes a timeScale of 0 left by a
+        // pause before the scene reload.
+        if (Time.timeScale == 0 || !MenuManager.muted)
         {
             Time.timeScale = 1.0f;
-            if (!MenuManager.sound)
+            if (!MenuManager.muted)
             {
                 AudioListener.volume = 1.0f;
             }
@@ -211,7 +211,7 @@ public class GameManager : MonoBehaviour
 	{
 		// Resume does not restore the volume when the player muted sound in the menu.
 		Time.timeScale = 1.0f;
-		if (!MenuManager.sound)
+		if (!MenuManager.muted)
 		{
 			AudioListener.volume = 1.0f;
 		}
@@ -222,7 +222,7 @@ public class GameManager : MonoBehaviour
 
 	public void onRestart()
 	{
-		if (!MenuManager.sound)
+		if (!MenuManager.muted)
 		{
 			AudioListener.volume = 1.0f;
 		}
@@ -231,7 +231,7 @@ public class GameManager : MonoBehaviour
 	public void onMainMenu()
 	{
 		MenuManager.activeLevelsPanel = false;
-		if (!MenuManager.sound)
+		if (!MenuManager.muted)
 		{
 			AudioListener.volume = 1.0f;
 		}
@@ -242,7 +242,7 @@ public class GameManager : MonoBehaviour
     }
     public void onNextLevel()
     {
-		if (!MenuManager.sound)
+		if (!MenuManager.muted)
 		{
 			AudioListener.volume = 1.0f;
 		}

@@ -22,9 +22,9 @@ public class MenuManager : MonoBehaviour
     /// </summary>
     public static Color color;
     /// <summary>
-    /// True means muted: onSound sets volume 0 when it turns this on.
+    /// onSound sets volume 0 when it turns this on.
     /// </summary>
-    public static bool sound;
+    public static bool muted;
     public static bool activeLevelsPanel;
 
     private void Start()
@@ -60,10 +60,10 @@ public class MenuManager : MonoBehaviour
         // Keeps the screen on during menus, since play is driven by slider touches only.
         Screen.sleepTimeout = SleepTimeout.NeverSleep;
 
-        if (Time.timeScale == 0 || !sound)
+        if (Time.timeScale == 0 || !muted)
         {
             Time.timeScale = 1.0f;
-            if (!sound)
+            if (!muted)
             {
                 AudioListener.volume = 1.0f;
             }
@@ -108,18 +108,18 @@ public class MenuManager : MonoBehaviour
     /// </summary>
     public void onSound()
 	{
-		if (sound == false)
+		if (muted == false)
 		{
 			AudioListener.volume = 0.0f;
 			soundBtn.SetActive(false);
-			sound = true;
+			muted = true;
 		
 		}
 		else
 		{
 			AudioListener.volume = 1.0f;
 			soundBtn.SetActive(true);
-			sound = false;
+			muted = false;
         }
 	}
 	public void onSelectCol(int index)

@@ -20,7 +20,7 @@ public class JobTests
         Screen.sleepTimeout = 0;
         RenderSettings.skybox = null;
         RenderSettings.fog = false;
-        MenuManager.sound = false;
+        MenuManager.muted = false;
         MenuManager.activeLevelsPanel = false;
         MenuManager.color = default;
     }
@@ -104,7 +104,7 @@ public class JobTests
     [InlineData(true, 0f)]
     public void MenuRestoresTheVolumeUnlessMuted(bool muted, float volume)
     {
-        MenuManager.sound = muted;
+        MenuManager.muted = muted;
         AudioListener.volume = 0;
         Open();
         Assert.Equal(volume, AudioListener.volume);
@@ -123,9 +123,9 @@ public class JobTests
     {
         Open();
         Play("onSound");
-        Assert.Equal((0f, false, true), (AudioListener.volume, Program.menu.soundBtn.activeSelf, MenuManager.sound));
+        Assert.Equal((0f, false, true), (AudioListener.volume, Program.menu.soundBtn.activeSelf, MenuManager.muted));
         Play("onSound");
-        Assert.Equal((1f, true, false), (AudioListener.volume, Program.menu.soundBtn.activeSelf, MenuManager.sound));
+        Assert.Equal((1f, true, false), (AudioListener.volume, Program.menu.soundBtn.activeSelf, MenuManager.muted));
     }
 
     [Fact]
