@@ -55,9 +55,7 @@ public class MouseLook : MonoBehaviour
         else
         {
             // Spins 0.2 degrees per frame, so the speed depends on frame rate.
-            transform 
-
-.Rotate(0, .2f, 0);
+            transform.Rotate(0, .2f, 0);
         }
     }
 

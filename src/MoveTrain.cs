@@ -288,7 +288,7 @@ public class MoveTrain : MonoBehaviour
         while (time >= 0 && !timerStopped)
         {
 
-            timerText.text = (time).ToString();
+            timerText.text = time.ToString();
             if (time <= 20)
             {
                 timerText.color = Color.red;
